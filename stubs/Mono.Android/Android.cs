@@ -1,0 +1,102 @@
+// Stand-ins for the Android API types that the binding takes or returns, and that an app uses to get their
+// values; the Java classes behind them are the stand-ins in ../java/android.
+using System;
+using Android.Runtime;
+using Java.Interop;
+
+namespace Android.App {
+	public class Application : Android.Content.Context {
+		static readonly JniPeerMembers _members = new XAPeerMembers ("android/app/Application", typeof (Application));
+
+		unsafe Application () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		{
+			SetHandle (_members.InstanceMethods.StartCreateInstance ("()V", GetType (), null).Handle, JniHandleOwnership.TransferLocalRef);
+			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
+		}
+
+		// The app's one Application, made when it is first asked for.
+		public static Android.Content.Context Context { get; } = new Application ();
+	}
+}
+
+namespace Android.Content {
+	public class Context : Java.Lang.Object {
+		static readonly JniPeerMembers _members = new XAPeerMembers ("android/content/Context", typeof (Context));
+
+		public const string AudioService = "audio";
+
+		protected Context (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+
+		public unsafe Java.Lang.Object? GetSystemService (string name)
+		{
+			IntPtr native_name = JNIEnv.NewString (name);
+			try {
+				JniArgumentValue* __args = stackalloc JniArgumentValue [1];
+				__args [0] = new JniArgumentValue (native_name);
+				var __rm = _members.InstanceMethods.InvokeAbstractObjectMethod ("getSystemService.(Ljava/lang/String;)Ljava/lang/Object;", this, __args);
+				return GetObject<Java.Lang.Object> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
+			} finally {
+				JNIEnv.DeleteLocalRef (native_name);
+			}
+		}
+	}
+
+	public class Intent : Java.Lang.Object {
+		static readonly JniPeerMembers _members = new XAPeerMembers ("android/content/Intent", typeof (Intent));
+
+		public unsafe Intent () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		{
+			SetHandle (_members.InstanceMethods.StartCreateInstance ("()V", GetType (), null).Handle, JniHandleOwnership.TransferLocalRef);
+			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
+		}
+	}
+}
+
+namespace Android.Views {
+	public class View : Java.Lang.Object {
+		protected View (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+	}
+}
+
+namespace Android.Media {
+	public enum AudioDeviceType {
+		BuiltinEarpiece = 1,
+		BuiltinSpeaker = 2,
+		BuiltinMic = 15,
+	}
+
+	[Flags]
+	public enum GetDevicesTargets {
+		Inputs = 1,
+		Outputs = 2,
+		All = 3,
+	}
+
+	public class AudioManager : Java.Lang.Object {
+		static readonly JniPeerMembers _members = new XAPeerMembers ("android/media/AudioManager", typeof (AudioManager));
+
+		protected AudioManager (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+
+		public unsafe AudioDeviceInfo []? GetDevices (GetDevicesTargets flags)
+		{
+			JniArgumentValue* __args = stackalloc JniArgumentValue [1];
+			__args [0] = new JniArgumentValue ((int) flags);
+			var __rm = _members.InstanceMethods.InvokeAbstractObjectMethod ("getDevices.(I)[Landroid/media/AudioDeviceInfo;", this, __args);
+			try {
+				return JNIEnv.GetArray<AudioDeviceInfo> (__rm.Handle);
+			} finally {
+				JNIEnv.DeleteLocalRef (__rm.Handle);
+			}
+		}
+	}
+
+	public sealed class AudioDeviceInfo : Java.Lang.Object {
+		static readonly JniPeerMembers _members = new XAPeerMembers ("android/media/AudioDeviceInfo", typeof (AudioDeviceInfo));
+
+		AudioDeviceInfo (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+
+		public unsafe int Id => _members.InstanceMethods.InvokeAbstractInt32Method ("getId.()I", this, null);
+		public unsafe AudioDeviceType Type => (AudioDeviceType) _members.InstanceMethods.InvokeAbstractInt32Method ("getType.()I", this, null);
+		public unsafe bool IsSource => _members.InstanceMethods.InvokeAbstractBooleanMethod ("isSource.()Z", this, null);
+	}
+}
