@@ -8,32 +8,29 @@ namespace Android.App {
 	public class Application : Android.Content.Context {
 		static readonly JniPeerMembers _members = new XAPeerMembers ("android/app/Application", typeof (Application));
 
-		unsafe Application () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		unsafe Application () : base (0, JniHandleOwnership.DoNotTransfer)
 		{
 			SetHandle (_members.InstanceMethods.StartCreateInstance ("()V", GetType (), null).Handle, JniHandleOwnership.TransferLocalRef);
 			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
 		}
 
-		// The app's one Application, made when it is first asked for.
+		// The app's one Application.
 		public static Android.Content.Context Context { get; } = new Application ();
 	}
 }
 
 namespace Android.Content {
-	public class Context : Java.Lang.Object {
+	public class Context (IntPtr javaReference, JniHandleOwnership transfer) : Java.Lang.Object (javaReference, transfer) {
 		static readonly JniPeerMembers _members = new XAPeerMembers ("android/content/Context", typeof (Context));
 
 		public const string AudioService = "audio";
-
-		protected Context (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
 
 		public unsafe Java.Lang.Object? GetSystemService (string name)
 		{
 			IntPtr native_name = JNIEnv.NewString (name);
 			try {
-				JniArgumentValue* __args = stackalloc JniArgumentValue [1];
-				__args [0] = new JniArgumentValue (native_name);
-				var __rm = _members.InstanceMethods.InvokeAbstractObjectMethod ("getSystemService.(Ljava/lang/String;)Ljava/lang/Object;", this, __args);
+				var __arg = new JniArgumentValue (native_name);
+				var __rm = _members.InstanceMethods.InvokeAbstractObjectMethod ("getSystemService.(Ljava/lang/String;)Ljava/lang/Object;", this, &__arg);
 				return GetObject<Java.Lang.Object> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
 			} finally {
 				JNIEnv.DeleteLocalRef (native_name);
@@ -44,7 +41,7 @@ namespace Android.Content {
 	public class Intent : Java.Lang.Object {
 		static readonly JniPeerMembers _members = new XAPeerMembers ("android/content/Intent", typeof (Intent));
 
-		public unsafe Intent () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe Intent () : base (0, JniHandleOwnership.DoNotTransfer)
 		{
 			SetHandle (_members.InstanceMethods.StartCreateInstance ("()V", GetType (), null).Handle, JniHandleOwnership.TransferLocalRef);
 			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
@@ -53,8 +50,7 @@ namespace Android.Content {
 }
 
 namespace Android.Views {
-	public class View : Java.Lang.Object {
-		protected View (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+	public class View (IntPtr javaReference, JniHandleOwnership transfer) : Java.Lang.Object (javaReference, transfer) {
 	}
 }
 
@@ -72,28 +68,23 @@ namespace Android.Media {
 		All = 3,
 	}
 
-	public class AudioManager : Java.Lang.Object {
+	public class AudioManager (IntPtr javaReference, JniHandleOwnership transfer) : Java.Lang.Object (javaReference, transfer) {
 		static readonly JniPeerMembers _members = new XAPeerMembers ("android/media/AudioManager", typeof (AudioManager));
-
-		protected AudioManager (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
 
 		public unsafe AudioDeviceInfo []? GetDevices (GetDevicesTargets flags)
 		{
-			JniArgumentValue* __args = stackalloc JniArgumentValue [1];
-			__args [0] = new JniArgumentValue ((int) flags);
-			var __rm = _members.InstanceMethods.InvokeAbstractObjectMethod ("getDevices.(I)[Landroid/media/AudioDeviceInfo;", this, __args);
+			var __arg = new JniArgumentValue ((int) flags);
+			IntPtr devices = _members.InstanceMethods.InvokeAbstractObjectMethod ("getDevices.(I)[Landroid/media/AudioDeviceInfo;", this, &__arg).Handle;
 			try {
-				return JNIEnv.GetArray<AudioDeviceInfo> (__rm.Handle);
+				return JNIEnv.GetArray<AudioDeviceInfo> (devices);
 			} finally {
-				JNIEnv.DeleteLocalRef (__rm.Handle);
+				JNIEnv.DeleteLocalRef (devices);
 			}
 		}
 	}
 
-	public sealed class AudioDeviceInfo : Java.Lang.Object {
+	public sealed class AudioDeviceInfo (IntPtr javaReference, JniHandleOwnership transfer) : Java.Lang.Object (javaReference, transfer) {
 		static readonly JniPeerMembers _members = new XAPeerMembers ("android/media/AudioDeviceInfo", typeof (AudioDeviceInfo));
-
-		AudioDeviceInfo (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
 
 		public unsafe int Id => _members.InstanceMethods.InvokeAbstractInt32Method ("getId.()I", this, null);
 		public unsafe AudioDeviceType Type => (AudioDeviceType) _members.InstanceMethods.InvokeAbstractInt32Method ("getType.()I", this, null);

@@ -10,14 +10,9 @@ namespace Java.Interop {
 		JniObjectReference PeerReference { get; }
 	}
 
-	public readonly struct JniObjectReference {
-		public JniObjectReference (IntPtr handle)
-		{
-			Handle = handle;
-		}
+	public readonly record struct JniObjectReference (IntPtr Handle);
 
-		public IntPtr Handle { get; }
-	}
+	public sealed record JniType (JniObjectReference PeerReference);
 
 	// A JNI jvalue.
 	[StructLayout (LayoutKind.Explicit)]
@@ -33,73 +28,38 @@ namespace Java.Interop {
 		public JniArgumentValue (float value) { f = value; }
 	}
 
-	public sealed class JniType {
-		internal JniType (IntPtr handle)
-		{
-			PeerReference = new JniObjectReference (handle);
-		}
-
-		public JniObjectReference PeerReference { get; }
-	}
-
-	public class JniPeerMembers {
-		readonly string jniPeerTypeName;
+	public class JniPeerMembers (string jniPeerTypeName, Type managedPeerType) {
 		readonly ConcurrentDictionary<string, IntPtr> methods = new ();
 		JniType? peerType;
 
-		public JniPeerMembers (string jniPeerTypeName, Type managedPeerType)
-		{
-			this.jniPeerTypeName = jniPeerTypeName;
-			ManagedPeerType = managedPeerType;
-			InstanceMethods = new JniInstanceMethods (this);
-			StaticMethods = new JniStaticMethods (this);
-		}
+		public JniType JniPeerType => peerType ??= new (new (JNIEnv.FindClass (jniPeerTypeName)));
+		public Type ManagedPeerType => managedPeerType;
+		public JniInstanceMethods InstanceMethods => new (this);
+		public JniStaticMethods StaticMethods => new (this);
 
-		public JniType JniPeerType => peerType ??= new JniType (JNIEnv.FindClass (jniPeerTypeName));
-		public Type ManagedPeerType { get; }
-		public JniInstanceMethods InstanceMethods { get; }
-		public JniStaticMethods StaticMethods { get; }
+		internal IntPtr Class => JniPeerType.PeerReference.Handle;
 
-		IntPtr Class => JniPeerType.PeerReference.Handle;
+		internal IntPtr Method (string encodedMember, bool isStatic) => methods.GetOrAdd (encodedMember, id => JNIEnv.GetMethodID (Class, id, isStatic));
 
-		internal IntPtr Method (string encodedMember, bool isStatic) => methods.GetOrAdd (encodedMember, id => {
-			int dot = id.IndexOf ('.');
-			return JNIEnv.GetMethodID (Class, id [..dot], id [(dot + 1)..], isStatic);
-		});
-
-		public sealed unsafe class JniInstanceMethods {
-			readonly JniPeerMembers members;
-
-			internal JniInstanceMethods (JniPeerMembers members)
-			{
-				this.members = members;
-			}
-
-			// The Java object is allocated here and its constructor runs in FinishCreateInstance, once the peer holds it.
+		public readonly unsafe struct JniInstanceMethods (JniPeerMembers members) {
+			// The Java object is allocated here; its constructor runs in FinishCreateInstance, once the peer holds it.
 			public JniObjectReference StartCreateInstance (string constructorSignature, Type declaringType, JniArgumentValue* parameters) => new (JNIEnv.AllocObject (members.Class));
 
-			public void FinishCreateInstance (string constructorSignature, IJavaPeerable self, JniArgumentValue* parameters) => JNIEnv.CallNonvirtualVoidMethod (self.PeerReference.Handle, members.Class, members.Method ("<init>." + constructorSignature, false), parameters);
+			public void FinishCreateInstance (string constructorSignature, IJavaPeerable self, JniArgumentValue* parameters)
+				=> JNIEnv.CallNonvirtualVoidMethod (self.PeerReference.Handle, members.Class, members.Method ("<init>." + constructorSignature, false), parameters);
 
-			public JniObjectReference InvokeAbstractObjectMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => new (JNIEnv.CallObjectMethod (self.PeerReference.Handle, members.Method (encodedMember, false), parameters));
+			public JniObjectReference InvokeAbstractObjectMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => new (Invoke (36, encodedMember, self, parameters));
+			public void InvokeAbstractVoidMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => Invoke (63, encodedMember, self, parameters);
+			public bool InvokeAbstractBooleanMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => (byte) Invoke (39, encodedMember, self, parameters) != 0;
+			public int InvokeAbstractInt32Method (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => (int) Invoke (51, encodedMember, self, parameters);
 
-			public void InvokeAbstractVoidMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => JNIEnv.CallVoidMethod (self.PeerReference.Handle, members.Method (encodedMember, false), parameters);
-
-			public bool InvokeAbstractBooleanMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => JNIEnv.CallBooleanMethod (self.PeerReference.Handle, members.Method (encodedMember, false), parameters);
-
-			public int InvokeAbstractInt32Method (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => JNIEnv.CallIntMethod (self.PeerReference.Handle, members.Method (encodedMember, false), parameters);
+			nint Invoke (int function, string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+				=> JNIEnv.Invoke (function, self.PeerReference.Handle, members.Method (encodedMember, false), parameters);
 		}
 
-		public sealed unsafe class JniStaticMethods {
-			readonly JniPeerMembers members;
-
-			internal JniStaticMethods (JniPeerMembers members)
-			{
-				this.members = members;
-			}
-
-			public void InvokeVoidMethod (string encodedMember, JniArgumentValue* parameters) => JNIEnv.CallStaticVoidMethod (members.Class, members.Method (encodedMember, true), parameters);
-
-			public JniObjectReference InvokeObjectMethod (string encodedMember, JniArgumentValue* parameters) => new (JNIEnv.CallStaticObjectMethod (members.Class, members.Method (encodedMember, true), parameters));
+		public readonly unsafe struct JniStaticMethods (JniPeerMembers members) {
+			public void InvokeVoidMethod (string encodedMember, JniArgumentValue* parameters) => JNIEnv.Invoke (143, members.Class, members.Method (encodedMember, true), parameters);
+			public JniObjectReference InvokeObjectMethod (string encodedMember, JniArgumentValue* parameters) => new (JNIEnv.Invoke (116, members.Class, members.Method (encodedMember, true), parameters));
 		}
 	}
 }

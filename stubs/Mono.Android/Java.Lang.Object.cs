@@ -1,7 +1,7 @@
-// Stand-in for .NET for Android's Java.Lang.Object: a managed peer that holds a global reference to its Java
-// object. An instance of a class that implements Java interfaces gets, when it is constructed, a Java object of
-// its own that implements them (mono.android.ManagedPeer, in ../java); Java's calls on that object reach the
-// managed methods through the connectors in the interfaces' [Register] attributes.
+// Stand-in for .NET for Android's Java.Lang.Object: a managed peer holding a global reference to its Java
+// object. An instance of a class that implements Java interfaces gets, when it is constructed, a Java object
+// of its own that implements them (mono.android.ManagedPeer); Java's calls on it reach the managed methods
+// through the connectors in the interfaces' [Register] attributes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,7 @@ namespace Java.Lang {
 
 		static unsafe Object ()
 		{
-			JNIEnv.RegisterNatives (managedPeer.JniPeerType.PeerReference.Handle, "call", "(Ljava/lang/Object;Ljava/lang/String;[Ljava/lang/Object;)V",
+			JNIEnv.RegisterNatives (managedPeer.Class, "call", "(Ljava/lang/Object;Ljava/lang/String;[Ljava/lang/Object;)V",
 				(IntPtr) (delegate* unmanaged<IntPtr, IntPtr, IntPtr, IntPtr, IntPtr, void>) &Dispatch);
 		}
 
@@ -45,7 +45,7 @@ namespace Java.Lang {
 		public IntPtr Handle => handle;
 		public JniObjectReference PeerReference => new (handle);
 		public virtual JniPeerMembers JniPeerMembers => _members;
-		protected virtual IntPtr ThresholdClass => JniPeerMembers.JniPeerType.PeerReference.Handle;
+		protected virtual IntPtr ThresholdClass => JniPeerMembers.Class;
 		protected virtual Type ThresholdType => JniPeerMembers.ManagedPeerType;
 
 		protected void SetHandle (IntPtr value, JniHandleOwnership transfer)
@@ -53,21 +53,18 @@ namespace Java.Lang {
 			handle = JNIEnv.ToGlobal (value, transfer);
 		}
 
-		public static T? GetObject<T> (IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
-		{
-			return GetObject<T> (handle, transfer);
-		}
+		public static T? GetObject<T> (IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => GetObject<T> (handle, transfer);
 
 		// The managed object whose Java object this is, or else a new T that wraps it.
 		public static T? GetObject<T> (IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject
 		{
-			if (handle == IntPtr.Zero)
+			if (handle == 0)
 				return null;
 			Object? peer;
 			lock (peers)
 				peer = peers.Find (p => JNIEnv.IsSameObject (p.handle, handle));
 			if (peer == null)
-				return (T) Activator.CreateInstance (typeof (T), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object [] { handle, transfer }, null)!;
+				return (T) Activator.CreateInstance (typeof (T), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, [handle, transfer], null)!;
 			JNIEnv.Release (handle, transfer);
 			return (T) (object) peer;
 		}
@@ -78,18 +75,16 @@ namespace Java.Lang {
 		{
 			try {
 				string? name = JNIEnv.GetString (method, JniHandleOwnership.DoNotTransfer);
-				var self = GetObject<Object> (peer, JniHandleOwnership.DoNotTransfer)!;
-				string [] connector = self.GetType ().GetInterfaces ().SelectMany (i => i.GetMethods ())
+				string [] connector = GetObject<Object> (peer, JniHandleOwnership.DoNotTransfer)!.GetType ().GetInterfaces ().SelectMany (i => i.GetMethods ())
 					.Select (m => m.GetCustomAttribute<RegisterAttribute> ()).First (r => r?.Name == name)!.Connector!.Split (':');
 				var handler = (Delegate) Type.GetType (connector [1].Replace ('/', '+'), true)!
 					.GetMethod (connector [0], BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)!.Invoke (null, null)!;
 				var parameters = handler.Method.GetParameters ();
 				var values = new object [parameters.Length];
-				values [0] = jnienv;
-				values [1] = peer;
+				(values [0], values [1]) = (jnienv, peer);
 				for (int i = 2; i < values.Length; i++) {
 					IntPtr value = JNIEnv.GetObjectArrayElement (arguments, i - 2);
-					values [i] = parameters [i].ParameterType == typeof (bool) ? JNIEnv.CallBooleanMethod (value, boolean.Method ("booleanValue.()Z", false), null) : value;
+					values [i] = parameters [i].ParameterType == typeof (bool) ? (byte) JNIEnv.Invoke (39, value, boolean.Method ("booleanValue.()Z", false), null) != 0 : value;
 				}
 				handler.DynamicInvoke (values);
 			} catch (Exception e) {

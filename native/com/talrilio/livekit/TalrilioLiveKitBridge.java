@@ -6,14 +6,8 @@ import android.media.AudioDeviceInfo;
 import android.media.AudioManager;
 import android.view.View;
 import io.livekit.android.room.Room;
-import java.util.Arrays;
-import java.util.Collections;
-import java.util.LinkedHashMap;
-import java.util.Locale;
-import java.util.Map;
-import org.json.JSONArray;
-import org.json.JSONException;
-import org.json.JSONObject;
+import java.util.*;
+import org.json.*;
 
 /** One LiveKit room for a .NET app, driven through the binding in src/. */
 public final class TalrilioLiveKitBridge {
@@ -23,7 +17,6 @@ public final class TalrilioLiveKitBridge {
 
 	private static volatile boolean voiceGate;
 	private static volatile float voiceGateThreshold;
-
 	private final Room room = new Room();
 	private final AudioManager audioManager;
 	private final Map<String, Room.VideoRenderer> renderers = Collections.synchronizedMap(new LinkedHashMap<>());
@@ -48,7 +41,7 @@ public final class TalrilioLiveKitBridge {
 
 	public void startEvents(Listener listener) {
 		room.setListener(listener == null ? null : (type, participant, track) ->
-			listener.onEvent(type, participant == null ? null : participant.getIdentity(), track == null ? null : track.getSid()));
+			listener.onEvent(type, participant == null ? null : participant.identity, track == null ? null : track.sid));
 	}
 
 	public void connect(String url, String token, boolean autoSubscribe, ResultCallback callback) {
@@ -63,16 +56,12 @@ public final class TalrilioLiveKitBridge {
 
 	public String localIdentity() {
 		Room.Participant local = room.getLocalParticipant();
-		return local == null ? null : local.getIdentity();
+		return local == null ? null : local.identity;
 	}
 
-	public void setMicrophoneEnabled(boolean enabled, ResultCallback callback) {
-		publish("microphone", enabled, callback);
-	}
+	public void setMicrophoneEnabled(boolean enabled, ResultCallback callback) { publish("microphone", enabled, callback); }
 
-	public void setCameraEnabled(boolean enabled, ResultCallback callback) {
-		publish("camera", enabled, callback);
-	}
+	public void setCameraEnabled(boolean enabled, ResultCallback callback) { publish("camera", enabled, callback); }
 
 	/** permissionData: the Intent that the MediaProjection permission request returned. */
 	public void setScreenShareEnabled(boolean enabled, Intent permissionData, ResultCallback callback) {
@@ -82,12 +71,8 @@ public final class TalrilioLiveKitBridge {
 
 	private void publish(String source, boolean enabled, ResultCallback callback) {
 		Room.Participant local = room.getLocalParticipant();
-		if (local == null) {
-			reply(callback, false, "not connected");
-			return;
-		}
-		local.setSourceEnabled(source, enabled);
-		reply(callback, true, null);
+		if (local != null) local.setSourceEnabled(source, enabled);
+		reply(callback, local != null, local != null ? null : "not connected");
 	}
 
 	private static void reply(ResultCallback callback, boolean success, String error) {
@@ -102,18 +87,15 @@ public final class TalrilioLiveKitBridge {
 
 	public boolean setSubscribed(String participantIdentity, String trackSid, boolean subscribed) {
 		Room.TrackPublication track = track(participantIdentity, trackSid, true);
-		if (track == null) return false;
-		track.setSubscribed(subscribed);
-		return true;
+		if (track != null) track.setSubscribed(subscribed);
+		return track != null;
 	}
 
 	/** A view of the video track, kept under rendererId; null when there is no such track to show. */
 	public View createRenderer(Context context, String rendererId, String participantIdentity, String trackSid, boolean mirror) {
 		Room.TrackPublication track = track(participantIdentity, trackSid, false);
-		if (track == null || !track.isVideo() || !track.isSubscribed()) return null;
-		Room.VideoRenderer renderer = new Room.VideoRenderer(context);
-		renderer.setMirror(mirror);
-		track.addRenderer(renderer);
+		if (track == null || track.source.equals("microphone") || !track.isSubscribed()) return null;
+		Room.VideoRenderer renderer = new Room.VideoRenderer(context, track, mirror);
 		Room.VideoRenderer replaced = renderers.put(rendererId, renderer);
 		if (replaced != null) replaced.release();
 		return renderer;
@@ -131,8 +113,8 @@ public final class TalrilioLiveKitBridge {
 		}
 	}
 
-	private static String typeName(int type) {
-		switch (type) {
+	private static String typeName(AudioDeviceInfo device) {
+		switch (device.getType()) {
 			case AudioDeviceInfo.TYPE_BUILTIN_EARPIECE: return "earpiece";
 			case AudioDeviceInfo.TYPE_BUILTIN_SPEAKER: return "speaker";
 			default: return "other";
@@ -143,7 +125,7 @@ public final class TalrilioLiveKitBridge {
 		JSONArray devices = new JSONArray();
 		AudioDeviceInfo selected = audioManager.getCommunicationDevice();
 		for (AudioDeviceInfo d : audioManager.getAvailableCommunicationDevices())
-			devices.put(new JSONObject().put("id", d.getId()).put("type", typeName(d.getType()))
+			devices.put(new JSONObject().put("id", d.getId()).put("type", typeName(d))
 				.put("name", d.getProductName().toString()).put("selected", d.equals(selected)));
 		return devices.toString();
 	}
@@ -151,7 +133,7 @@ public final class TalrilioLiveKitBridge {
 	/** Routes audio to the communication device of that type, and of that name when one is given. */
 	public boolean selectAudioDevice(String type, String name) {
 		for (AudioDeviceInfo d : audioManager.getAvailableCommunicationDevices())
-			if (typeName(d.getType()).equals(type) && (name == null || name.equals(d.getProductName().toString())))
+			if (typeName(d).equals(type) && (name == null || name.equals(d.getProductName().toString())))
 				return audioManager.setCommunicationDevice(d);
 		return false;
 	}
@@ -172,16 +154,16 @@ public final class TalrilioLiveKitBridge {
 		}
 		JSONArray ids;
 		synchronized (renderers) { ids = new JSONArray(renderers.keySet()); }
-		return new JSONObject().put("state", room.getState().name().toLowerCase(Locale.ROOT))
-			.put("localIdentity", local == null ? JSONObject.NULL : local.getIdentity())
+		return new JSONObject().put("state", local == null ? "disconnected" : "connected")
+			.put("localIdentity", local == null ? JSONObject.NULL : local.identity)
 			.put("participants", participants).put("renderers", ids).toString();
 	}
 
 	private static JSONObject participantJson(Room.Participant participant, boolean local) throws JSONException {
 		JSONArray tracks = new JSONArray();
 		for (Room.TrackPublication t : participant.getTrackPublications())
-			tracks.put(new JSONObject().put("sid", t.getSid()).put("source", t.getSource()).put("subscribed", t.isSubscribed()));
-		return new JSONObject().put("identity", participant.getIdentity()).put("local", local)
+			tracks.put(new JSONObject().put("sid", t.sid).put("source", t.source).put("subscribed", t.isSubscribed()));
+		return new JSONObject().put("identity", participant.identity).put("local", local)
 			.put("audioLevel", participant.getAudioLevel()).put("tracks", tracks);
 	}
 

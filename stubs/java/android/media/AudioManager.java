@@ -1,12 +1,11 @@
-// Stand-in for android.media.AudioManager: the phone's audio hardware, an earpiece, a speaker and a built-in
-// microphone, and the device that calls are routed to.
+// Stand-in for android.media.AudioManager: the phone's earpiece, speaker and built-in microphone, and the
+// device that calls are routed to.
 package android.media;
 
-import java.util.ArrayList;
-import java.util.List;
+import java.util.*;
 
 public class AudioManager {
-	public static final int GET_DEVICES_INPUTS = 1, GET_DEVICES_OUTPUTS = 2, GET_DEVICES_ALL = 3;
+	public static final int GET_DEVICES_INPUTS = 1, GET_DEVICES_OUTPUTS = 2;
 	private final AudioDeviceInfo[] devices = {
 		new AudioDeviceInfo(1, AudioDeviceInfo.TYPE_BUILTIN_EARPIECE),
 		new AudioDeviceInfo(2, AudioDeviceInfo.TYPE_BUILTIN_SPEAKER),
@@ -21,9 +20,7 @@ public class AudioManager {
 		return found.toArray(new AudioDeviceInfo[0]);
 	}
 
-	public List<AudioDeviceInfo> getAvailableCommunicationDevices() {
-		return List.of(getDevices(GET_DEVICES_OUTPUTS));
-	}
+	public List<AudioDeviceInfo> getAvailableCommunicationDevices() { return List.of(getDevices(GET_DEVICES_OUTPUTS)); }
 
 	public boolean setCommunicationDevice(AudioDeviceInfo device) {
 		if (!getAvailableCommunicationDevices().contains(device)) return false;

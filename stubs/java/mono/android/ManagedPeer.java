@@ -1,10 +1,8 @@
 // Stand-in for the Java side of the .NET for Android runtime: the Java object of a managed object that
-// implements Java interfaces. Each call of an interface method goes to the managed object through call.
+// implements Java interfaces. A call of an interface method goes to the managed object through call.
 package mono.android;
 
-import java.lang.reflect.InvocationHandler;
-import java.lang.reflect.Method;
-import java.lang.reflect.Proxy;
+import java.lang.reflect.*;
 
 public final class ManagedPeer implements InvocationHandler {
 	/** interfaces: the JNI names of the Java interfaces, separated by commas. */
@@ -19,8 +17,7 @@ public final class ManagedPeer implements InvocationHandler {
 	public Object invoke(Object proxy, Method method, Object[] args) {
 		if (method.getDeclaringClass() != Object.class) call(proxy, method.getName(), args == null ? new Object[0] : args);
 		else if (method.getName().equals("equals")) return proxy == args[0];
-		else if (method.getName().equals("hashCode")) return System.identityHashCode(proxy);
-		else return "ManagedPeer@" + Integer.toHexString(System.identityHashCode(proxy));
+		else return method.getName().equals("hashCode") ? System.identityHashCode(proxy) : "ManagedPeer@" + System.identityHashCode(proxy);
 		return null;
 	}
 

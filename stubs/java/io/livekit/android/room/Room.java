@@ -1,48 +1,37 @@
 // Stand-in for the LiveKit Android SDK (room, participants, track publications, video renderer) and for the
 // LiveKit server: rooms live in memory in this JVM, and Rooms connected with tokens for the same room see each
-// other's participants and tracks. Camera and screen capture publish tracks with no media; the microphone
-// captures a steady tone. Events are delivered on the thread whose call caused them.
+// other. Camera and screen capture publish tracks with no media; the microphone captures a steady tone.
+// Events are delivered on the thread whose call caused them.
 package io.livekit.android.room;
 
 import android.content.Context;
 import android.media.AudioDeviceInfo;
 import android.view.View;
 import java.nio.charset.StandardCharsets;
-import java.util.ArrayList;
-import java.util.Base64;
-import java.util.HashMap;
-import java.util.LinkedHashMap;
-import java.util.List;
-import java.util.Map;
+import java.util.*;
 import org.json.JSONObject;
 
 public class Room {
-	public enum State { CONNECTED, DISCONNECTED }
-
 	public interface Listener { void onEvent(String type, Participant participant, TrackPublication publication); }
 
 	public interface AudioProcessor { void process(float[] frame); }
 
 	private static final Map<String, List<Room>> SERVER = new HashMap<>();
 	private static int lastSid;
-
 	private final Map<String, Participant> remotes = new LinkedHashMap<>();
 	private volatile Listener listener;
 	private volatile AudioProcessor capturePostProcessor;
-	private volatile AudioDeviceInfo audioInput;
+	private volatile AudioDeviceInfo audioInput; // the stand-in tone is the same from every input
+	private volatile Participant local;
 	private boolean autoSubscribe;
 	private String name;
-	private volatile Participant local;
 
 	public void setListener(Listener listener) { this.listener = listener; }
 
-	/** Runs on every captured microphone frame before it is sent. */
+	/** Runs on each captured microphone frame before it is sent. */
 	public void setCapturePostProcessor(AudioProcessor processor) { capturePostProcessor = processor; }
 
-	/** The microphone to record from; the stand-in tone is the same from every input. */
 	public void setAudioInputDevice(AudioDeviceInfo device) { audioInput = device; }
-
-	public State getState() { return local == null ? State.DISCONNECTED : State.CONNECTED; }
 
 	public Participant getLocalParticipant() { return local; }
 
@@ -120,7 +109,7 @@ public class Room {
 		if (l != null) l.onEvent(type, participant, publication);
 	}
 
-	/** Captures one frame of the microphone's 440 Hz tone, runs the post-processor on it, and returns its RMS level. */
+	/** Captures a frame of the microphone's 440 Hz tone, post-processes it and returns its RMS level. */
 	private float captureLevel() {
 		float[] frame = new float[480];
 		for (int i = 0; i < frame.length; i++) frame[i] = (float) (0.3 * Math.sin(2 * Math.PI * 440 * i / 48000.0));
@@ -132,7 +121,7 @@ public class Room {
 	}
 
 	public static class Participant {
-		private final String identity;
+		public final String identity;
 		private final Room room;
 		private final Participant origin; // for a remote participant, the publisher's own local participant
 		private final Map<String, TrackPublication> tracks = new LinkedHashMap<>();
@@ -142,8 +131,6 @@ public class Room {
 			this.room = room;
 			this.origin = origin;
 		}
-
-		public String getIdentity() { return identity; }
 
 		public TrackPublication getTrackPublication(String sid) {
 			synchronized (SERVER) { return tracks.get(sid); }
@@ -182,9 +169,9 @@ public class Room {
 	}
 
 	public static class TrackPublication {
-		private final String sid, source;
+		public final String sid, source;
 		private final Participant participant;
-		private boolean subscribed;
+		private volatile boolean subscribed;
 
 		TrackPublication(String sid, String source, Participant participant, boolean subscribed) {
 			this.sid = sid;
@@ -193,13 +180,7 @@ public class Room {
 			this.subscribed = subscribed;
 		}
 
-		public String getSid() { return sid; }
-
-		public String getSource() { return source; }
-
 		public boolean isSubscribed() { return subscribed; }
-
-		public boolean isVideo() { return !source.equals("microphone"); }
 
 		public void setSubscribed(boolean subscribed) {
 			synchronized (SERVER) {
@@ -208,18 +189,18 @@ public class Room {
 				participant.room.emit(subscribed ? "trackSubscribed" : "trackUnsubscribed", participant, this);
 			}
 		}
-
-		public void addRenderer(VideoRenderer renderer) { renderer.track = this; }
 	}
 
 	/** The view that shows a video track; the stand-in tracks carry no frames to draw. */
 	public static class VideoRenderer extends View {
-		private TrackPublication track;
-		private boolean mirror;
+		private volatile TrackPublication track;
+		private final boolean mirror;
 
-		public VideoRenderer(Context context) { super(context); }
-
-		public void setMirror(boolean mirror) { this.mirror = mirror; }
+		public VideoRenderer(Context context, TrackPublication track, boolean mirror) {
+			super(context);
+			this.track = track;
+			this.mirror = mirror;
+		}
 
 		public void release() { track = null; }
 	}
