@@ -1,5 +1,4 @@
-// Stand-ins for the Android API types that the binding takes or returns, and that an app uses to get their
-// values; the Java classes behind them are the stand-ins in ../java/android.
+// Stand-ins for the Android types that the binding takes or returns, over the Java ones in ../java/android.
 using System;
 using Android.Runtime;
 using Java.Interop;
@@ -8,11 +7,8 @@ namespace Android.App {
 	public class Application : Android.Content.Context {
 		static readonly JniPeerMembers _members = new XAPeerMembers ("android/app/Application", typeof (Application));
 
-		unsafe Application () : base (0, JniHandleOwnership.DoNotTransfer)
-		{
-			SetHandle (_members.InstanceMethods.StartCreateInstance ("()V", GetType (), null).Handle, JniHandleOwnership.TransferLocalRef);
-			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
-		}
+		// JNI function 30: NewObjectA.
+		Application () : base (JNIEnv.Invoke (30, _members.Class, _members.Method ("<init>.()V", false)), JniHandleOwnership.TransferLocalRef) {}
 
 		// The app's one Application.
 		public static Android.Content.Context Context { get; } = new Application ();
@@ -28,24 +24,18 @@ namespace Android.Content {
 		public unsafe Java.Lang.Object? GetSystemService (string name)
 		{
 			IntPtr native_name = JNIEnv.NewString (name);
-			try {
-				var __arg = new JniArgumentValue (native_name);
-				var __rm = _members.InstanceMethods.InvokeAbstractObjectMethod ("getSystemService.(Ljava/lang/String;)Ljava/lang/Object;", this, &__arg);
-				return GetObject<Java.Lang.Object> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-			} finally {
-				JNIEnv.DeleteLocalRef (native_name);
-			}
+			var __arg = new JniArgumentValue (native_name);
+			var __rm = _members.InstanceMethods.InvokeAbstractObjectMethod ("getSystemService.(Ljava/lang/String;)Ljava/lang/Object;", this, &__arg);
+			JNIEnv.DeleteLocalRef (native_name);
+			// As on a phone, the audio service comes back as its own type.
+			return name == AudioService ? GetObject<Android.Media.AudioManager> (__rm.Handle, JniHandleOwnership.TransferLocalRef) : GetObject<Java.Lang.Object> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
 		}
 	}
 
 	public class Intent : Java.Lang.Object {
 		static readonly JniPeerMembers _members = new XAPeerMembers ("android/content/Intent", typeof (Intent));
 
-		public unsafe Intent () : base (0, JniHandleOwnership.DoNotTransfer)
-		{
-			SetHandle (_members.InstanceMethods.StartCreateInstance ("()V", GetType (), null).Handle, JniHandleOwnership.TransferLocalRef);
-			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
-		}
+		public Intent () : base (JNIEnv.Invoke (30, _members.Class, _members.Method ("<init>.()V", false)), JniHandleOwnership.TransferLocalRef) {}
 	}
 }
 
@@ -75,11 +65,9 @@ namespace Android.Media {
 		{
 			var __arg = new JniArgumentValue ((int) flags);
 			IntPtr devices = _members.InstanceMethods.InvokeAbstractObjectMethod ("getDevices.(I)[Landroid/media/AudioDeviceInfo;", this, &__arg).Handle;
-			try {
-				return JNIEnv.GetArray<AudioDeviceInfo> (devices);
-			} finally {
-				JNIEnv.DeleteLocalRef (devices);
-			}
+			var items = JNIEnv.GetArray<AudioDeviceInfo> (devices);
+			JNIEnv.DeleteLocalRef (devices);
+			return items;
 		}
 	}
 

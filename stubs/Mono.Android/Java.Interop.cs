@@ -1,8 +1,6 @@
-// Stand-in for the Java.Interop part of .NET for Android: the member tables through which the bindings reach
-// their Java class and its methods, by ids of the form "name.signature".
+// Stand-in for .NET for Android's Java.Interop: the tables through which bindings reach Java methods by id.
 using System;
 using System.Collections.Concurrent;
-using System.Runtime.InteropServices;
 using Android.Runtime;
 
 namespace Java.Interop {
@@ -14,18 +12,14 @@ namespace Java.Interop {
 
 	public sealed record JniType (JniObjectReference PeerReference);
 
-	// A JNI jvalue.
-	[StructLayout (LayoutKind.Explicit)]
-	public struct JniArgumentValue {
-		[FieldOffset (0)] readonly IntPtr l;
-		[FieldOffset (0)] readonly bool z;
-		[FieldOffset (0)] readonly int i;
-		[FieldOffset (0)] readonly float f;
+	// A JNI jvalue: the value in its first bytes, little-endian.
+	public readonly struct JniArgumentValue {
+		readonly long value;
 
-		public JniArgumentValue (IntPtr value) { l = value; }
-		public JniArgumentValue (bool value) { z = value; }
-		public JniArgumentValue (int value) { i = value; }
-		public JniArgumentValue (float value) { f = value; }
+		public JniArgumentValue (IntPtr value) { this.value = value; }
+		public JniArgumentValue (bool value) { this.value = value ? 1 : 0; }
+		public JniArgumentValue (int value) { this.value = (uint) value; }
+		public JniArgumentValue (float value) { this.value = (uint) BitConverter.SingleToInt32Bits (value); }
 	}
 
 	public class JniPeerMembers (string jniPeerTypeName, Type managedPeerType) {
@@ -43,10 +37,10 @@ namespace Java.Interop {
 
 		public readonly unsafe struct JniInstanceMethods (JniPeerMembers members) {
 			// The Java object is allocated here; its constructor runs in FinishCreateInstance, once the peer holds it.
-			public JniObjectReference StartCreateInstance (string constructorSignature, Type declaringType, JniArgumentValue* parameters) => new (JNIEnv.AllocObject (members.Class));
+			public JniObjectReference StartCreateInstance (string constructorSignature, Type declaringType, JniArgumentValue* parameters) => new (JNIEnv.Invoke (27, members.Class));
 
 			public void FinishCreateInstance (string constructorSignature, IJavaPeerable self, JniArgumentValue* parameters)
-				=> JNIEnv.CallNonvirtualVoidMethod (self.PeerReference.Handle, members.Class, members.Method ("<init>." + constructorSignature, false), parameters);
+				=> JNIEnv.Invoke (93, self.PeerReference.Handle, members.Class, members.Method ("<init>." + constructorSignature, false), (nint) parameters);
 
 			public JniObjectReference InvokeAbstractObjectMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => new (Invoke (36, encodedMember, self, parameters));
 			public void InvokeAbstractVoidMethod (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => Invoke (63, encodedMember, self, parameters);
@@ -54,12 +48,11 @@ namespace Java.Interop {
 			public int InvokeAbstractInt32Method (string encodedMember, IJavaPeerable self, JniArgumentValue* parameters) => (int) Invoke (51, encodedMember, self, parameters);
 
 			nint Invoke (int function, string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
-				=> JNIEnv.Invoke (function, self.PeerReference.Handle, members.Method (encodedMember, false), parameters);
+				=> JNIEnv.Invoke (function, self.PeerReference.Handle, members.Method (encodedMember, false), (nint) parameters);
 		}
 
 		public readonly unsafe struct JniStaticMethods (JniPeerMembers members) {
-			public void InvokeVoidMethod (string encodedMember, JniArgumentValue* parameters) => JNIEnv.Invoke (143, members.Class, members.Method (encodedMember, true), parameters);
-			public JniObjectReference InvokeObjectMethod (string encodedMember, JniArgumentValue* parameters) => new (JNIEnv.Invoke (116, members.Class, members.Method (encodedMember, true), parameters));
+			public void InvokeVoidMethod (string encodedMember, JniArgumentValue* parameters) => JNIEnv.Invoke (143, members.Class, members.Method (encodedMember, true), (nint) parameters);
 		}
 	}
 }

@@ -1,7 +1,5 @@
-// Stand-in for .NET for Android's Java.Lang.Object: a managed peer holding a global reference to its Java
-// object. An instance of a class that implements Java interfaces gets, when it is constructed, a Java object
-// of its own that implements them (mono.android.ManagedPeer); Java's calls on it reach the managed methods
-// through the connectors in the interfaces' [Register] attributes.
+// Stand-in for .NET for Android's Java.Lang.Object. An instance of a class that implements Java interfaces gets
+// a Java peer (mono.android.ManagedPeer) whose calls reach it through the interfaces' [Register] connectors.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,8 +18,8 @@ namespace Java.Lang {
 
 		static unsafe Object ()
 		{
-			JNIEnv.RegisterNatives (managedPeer.Class, "call", "(Ljava/lang/Object;Ljava/lang/String;[Ljava/lang/Object;)V",
-				(IntPtr) (delegate* unmanaged<IntPtr, IntPtr, IntPtr, IntPtr, IntPtr, void>) &Dispatch);
+			JNIEnv.RegisterNatives (managedPeer.Class, "call", "(Ljava/lang/Object;Ljava/lang/String;[Ljava/lang/Object;)Ljava/lang/String;",
+				(IntPtr) (delegate* unmanaged<IntPtr, IntPtr, IntPtr, IntPtr, IntPtr, IntPtr>) &Dispatch);
 		}
 
 		public unsafe Object ()
@@ -31,7 +29,8 @@ namespace Java.Lang {
 				return;
 			IntPtr names = JNIEnv.NewString (interfaces);
 			var arg = new JniArgumentValue (names);
-			SetHandle (managedPeer.StaticMethods.InvokeObjectMethod ("create.(Ljava/lang/String;)Ljava/lang/Object;", &arg).Handle, JniHandleOwnership.TransferLocalRef);
+			// JNI function 116: CallStaticObjectMethodA.
+			SetHandle (JNIEnv.Invoke (116, managedPeer.Class, managedPeer.Method ("create.(Ljava/lang/String;)Ljava/lang/Object;", true), (nint) (&arg)), JniHandleOwnership.TransferLocalRef);
 			JNIEnv.DeleteLocalRef (names);
 			lock (peers)
 				peers.Add (this);
@@ -69,9 +68,9 @@ namespace Java.Lang {
 			return (T) (object) peer;
 		}
 
-		// ManagedPeer.call: Java called method on peer, with its arguments boxed in an Object [].
+		// ManagedPeer.call: Java called method on peer with the arguments in an Object []; returns what it threw.
 		[UnmanagedCallersOnly]
-		static unsafe void Dispatch (IntPtr jnienv, IntPtr type, IntPtr peer, IntPtr method, IntPtr arguments)
+		static unsafe IntPtr Dispatch (IntPtr jnienv, IntPtr type, IntPtr peer, IntPtr method, IntPtr arguments)
 		{
 			try {
 				string? name = JNIEnv.GetString (method, JniHandleOwnership.DoNotTransfer);
@@ -83,12 +82,13 @@ namespace Java.Lang {
 				var values = new object [parameters.Length];
 				(values [0], values [1]) = (jnienv, peer);
 				for (int i = 2; i < values.Length; i++) {
-					IntPtr value = JNIEnv.GetObjectArrayElement (arguments, i - 2);
-					values [i] = parameters [i].ParameterType == typeof (bool) ? (byte) JNIEnv.Invoke (39, value, boolean.Method ("booleanValue.()Z", false), null) != 0 : value;
+					IntPtr value = JNIEnv.Invoke (173, arguments, i - 2);
+					values [i] = parameters [i].ParameterType == typeof (bool) ? (byte) JNIEnv.Invoke (39, value, boolean.Method ("booleanValue.()Z", false)) != 0 : value;
 				}
 				handler.DynamicInvoke (values);
+				return 0;
 			} catch (Exception e) {
-				JNIEnv.ThrowNew ("java/lang/RuntimeException", (e is TargetInvocationException ? e.InnerException! : e).Message);
+				return JNIEnv.NewString ((e is TargetInvocationException ? e.InnerException! : e).Message);
 			}
 		}
 	}

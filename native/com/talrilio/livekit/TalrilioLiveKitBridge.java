@@ -9,7 +9,6 @@ import io.livekit.android.room.Room;
 import java.util.*;
 import org.json.*;
 
-/** One LiveKit room for a .NET app, driven through the binding in src/. */
 public final class TalrilioLiveKitBridge {
 	public interface Listener { void onEvent(String type, String participantIdentity, String trackSid); }
 
@@ -45,13 +44,13 @@ public final class TalrilioLiveKitBridge {
 	}
 
 	public void connect(String url, String token, boolean autoSubscribe, ResultCallback callback) {
+		String error = null;
 		try {
 			room.connect(url, token, autoSubscribe);
 		} catch (IllegalArgumentException e) {
-			reply(callback, false, e.getMessage());
-			return;
+			error = e.getMessage();
 		}
-		reply(callback, true, null);
+		reply(callback, error == null, error);
 	}
 
 	public String localIdentity() {
@@ -63,7 +62,6 @@ public final class TalrilioLiveKitBridge {
 
 	public void setCameraEnabled(boolean enabled, ResultCallback callback) { publish("camera", enabled, callback); }
 
-	/** permissionData: the Intent that the MediaProjection permission request returned. */
 	public void setScreenShareEnabled(boolean enabled, Intent permissionData, ResultCallback callback) {
 		if (enabled && permissionData == null) reply(callback, false, "screen share needs the MediaProjection permission Intent");
 		else publish("screen_share", enabled, callback);
@@ -87,14 +85,14 @@ public final class TalrilioLiveKitBridge {
 
 	public boolean setSubscribed(String participantIdentity, String trackSid, boolean subscribed) {
 		Room.TrackPublication track = track(participantIdentity, trackSid, true);
-		if (track != null) track.setSubscribed(subscribed);
+		if (track != null) room.setSubscribed(track, subscribed);
 		return track != null;
 	}
 
 	/** A view of the video track, kept under rendererId; null when there is no such track to show. */
 	public View createRenderer(Context context, String rendererId, String participantIdentity, String trackSid, boolean mirror) {
 		Room.TrackPublication track = track(participantIdentity, trackSid, false);
-		if (track == null || track.source.equals("microphone") || !track.isSubscribed()) return null;
+		if (track == null || track.source.equals("microphone") || !room.isSubscribed(track)) return null;
 		Room.VideoRenderer renderer = new Room.VideoRenderer(context, track, mirror);
 		Room.VideoRenderer replaced = renderers.put(rendererId, renderer);
 		if (replaced != null) replaced.release();
@@ -114,11 +112,8 @@ public final class TalrilioLiveKitBridge {
 	}
 
 	private static String typeName(AudioDeviceInfo device) {
-		switch (device.getType()) {
-			case AudioDeviceInfo.TYPE_BUILTIN_EARPIECE: return "earpiece";
-			case AudioDeviceInfo.TYPE_BUILTIN_SPEAKER: return "speaker";
-			default: return "other";
-		}
+		int type = device.getType();
+		return type == AudioDeviceInfo.TYPE_BUILTIN_EARPIECE ? "earpiece" : type == AudioDeviceInfo.TYPE_BUILTIN_SPEAKER ? "speaker" : "other";
 	}
 
 	public String audioDevicesJson() throws JSONException {
@@ -130,7 +125,6 @@ public final class TalrilioLiveKitBridge {
 		return devices.toString();
 	}
 
-	/** Routes audio to the communication device of that type, and of that name when one is given. */
 	public boolean selectAudioDevice(String type, String name) {
 		for (AudioDeviceInfo d : audioManager.getAvailableCommunicationDevices())
 			if (typeName(d).equals(type) && (name == null || name.equals(d.getProductName().toString())))
@@ -138,7 +132,6 @@ public final class TalrilioLiveKitBridge {
 		return false;
 	}
 
-	/** The microphone to record from; null clears the choice. */
 	public boolean setPreferredInputDevice(AudioDeviceInfo device) {
 		if (device != null && !device.isSource()) return false;
 		room.setAudioInputDevice(device);
@@ -159,15 +152,14 @@ public final class TalrilioLiveKitBridge {
 			.put("participants", participants).put("renderers", ids).toString();
 	}
 
-	private static JSONObject participantJson(Room.Participant participant, boolean local) throws JSONException {
+	private JSONObject participantJson(Room.Participant participant, boolean local) throws JSONException {
 		JSONArray tracks = new JSONArray();
 		for (Room.TrackPublication t : participant.getTrackPublications())
-			tracks.put(new JSONObject().put("sid", t.sid).put("source", t.source).put("subscribed", t.isSubscribed()));
+			tracks.put(new JSONObject().put("sid", t.sid).put("source", t.source).put("subscribed", room.isSubscribed(t)));
 		return new JSONObject().put("identity", participant.identity).put("local", local)
-			.put("audioLevel", participant.getAudioLevel()).put("tracks", tracks);
+			.put("audioLevel", room.getAudioLevel(participant)).put("tracks", tracks);
 	}
 
-	/** Leaves the room and releases every renderer. */
 	public void disconnectAndRelease() {
 		releaseAllRenderers();
 		room.disconnect();

@@ -5,10 +5,7 @@ public final class AudioDeviceInfo {
 	public static final int TYPE_BUILTIN_EARPIECE = 1, TYPE_BUILTIN_SPEAKER = 2, TYPE_BUILTIN_MIC = 15;
 	private final int id, type;
 
-	AudioDeviceInfo(int id, int type) {
-		this.id = id;
-		this.type = type;
-	}
+	AudioDeviceInfo(int id, int type) { this.id = id; this.type = type; }
 
 	public int getId() { return id; }
 

@@ -1,5 +1,4 @@
-// Stand-in for android.media.AudioManager: the phone's earpiece, speaker and built-in microphone, and the
-// device that calls are routed to.
+// Stand-in for android.media.AudioManager: an earpiece, a speaker, a microphone, and the call's output.
 package android.media;
 
 import java.util.*;

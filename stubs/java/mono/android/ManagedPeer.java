@@ -1,11 +1,10 @@
-// Stand-in for the Java side of the .NET for Android runtime: the Java object of a managed object that
-// implements Java interfaces. A call of an interface method goes to the managed object through call.
+// Stand-in for the .NET for Android runtime's Java side: the Java peer of a managed object, whose calls go to it.
 package mono.android;
 
 import java.lang.reflect.*;
 
 public final class ManagedPeer implements InvocationHandler {
-	/** interfaces: the JNI names of the Java interfaces, separated by commas. */
+	/** interfaces: JNI names, separated by commas. */
 	public static Object create(String interfaces) throws ClassNotFoundException {
 		String[] names = interfaces.split(",");
 		Class<?>[] types = new Class<?>[names.length];
@@ -14,12 +13,13 @@ public final class ManagedPeer implements InvocationHandler {
 	}
 
 	@Override
-	public Object invoke(Object proxy, Method method, Object[] args) {
-		if (method.getDeclaringClass() != Object.class) call(proxy, method.getName(), args == null ? new Object[0] : args);
-		else if (method.getName().equals("equals")) return proxy == args[0];
-		else return method.getName().equals("hashCode") ? System.identityHashCode(proxy) : "ManagedPeer@" + System.identityHashCode(proxy);
+	public Object invoke(Object proxy, Method method, Object[] args) throws ReflectiveOperationException {
+		if (method.getDeclaringClass() == Object.class) return method.invoke(this, args);
+		String error = call(proxy, method.getName(), args == null ? new Object[0] : args);
+		if (error != null) throw new RuntimeException(error);
 		return null;
 	}
 
-	private static native void call(Object peer, String method, Object[] args);
+	/** Returns the message of what the managed method threw, or null. */
+	private static native String call(Object peer, String method, Object[] args);
 }

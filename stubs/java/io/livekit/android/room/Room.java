@@ -1,7 +1,5 @@
-// Stand-in for the LiveKit Android SDK (room, participants, track publications, video renderer) and for the
-// LiveKit server: rooms live in memory in this JVM, and Rooms connected with tokens for the same room see each
-// other. Camera and screen capture publish tracks with no media; the microphone captures a steady tone.
-// Events are delivered on the thread whose call caused them.
+// Stand-in for the LiveKit Android SDK and server: rooms live in this JVM. Camera and screen share carry no
+// media; the microphone captures a steady tone. Events come on the thread whose call caused them.
 package io.livekit.android.room;
 
 import android.content.Context;
@@ -18,17 +16,16 @@ public class Room {
 
 	private static final Map<String, List<Room>> SERVER = new HashMap<>();
 	private static int lastSid;
-	private final Map<String, Participant> remotes = new LinkedHashMap<>();
+	private final Set<String> subscriptions = new HashSet<>();
 	private volatile Listener listener;
 	private volatile AudioProcessor capturePostProcessor;
-	private volatile AudioDeviceInfo audioInput; // the stand-in tone is the same from every input
+	private volatile AudioDeviceInfo audioInput;
 	private volatile Participant local;
 	private boolean autoSubscribe;
 	private String name;
 
 	public void setListener(Listener listener) { this.listener = listener; }
 
-	/** Runs on each captured microphone frame before it is sent. */
 	public void setCapturePostProcessor(AudioProcessor processor) { capturePostProcessor = processor; }
 
 	public void setAudioInputDevice(AudioDeviceInfo device) { audioInput = device; }
@@ -36,14 +33,21 @@ public class Room {
 	public Participant getLocalParticipant() { return local; }
 
 	public List<Participant> getRemoteParticipants() {
-		synchronized (SERVER) { return new ArrayList<>(remotes.values()); }
+		List<Participant> remotes = new ArrayList<>();
+		synchronized (SERVER) {
+			if (local != null) for (Room other : SERVER.get(name)) if (other != this) remotes.add(other.local);
+		}
+		return remotes;
 	}
 
 	public Participant getParticipantByIdentity(String identity) {
-		synchronized (SERVER) { return local != null && local.identity.equals(identity) ? local : remotes.get(identity); }
+		Participant me = local;
+		if (me != null && me.identity.equals(identity)) return me;
+		for (Participant p : getRemoteParticipants()) if (p.identity.equals(identity)) return p;
+		return null;
 	}
 
-	/** Joins the room that the access token grants: a JWT with the identity in "sub" and the room in "video.room". */
+	/** Joins the room that the token, a JWT, grants: identity in "sub", room in "video.room". */
 	public void connect(String url, String token, boolean autoSubscribe) {
 		if (url == null || !url.matches("wss?://[^/?#\\s]+.*")) throw new IllegalArgumentException("invalid url: " + url);
 		String identity, roomName;
@@ -60,12 +64,12 @@ public class Room {
 			disconnect();
 			this.autoSubscribe = autoSubscribe;
 			name = roomName;
-			local = new Participant(identity, this, null);
+			local = new Participant(identity, this);
 			emit("connected", null, null);
 			List<Room> members = SERVER.computeIfAbsent(roomName, k -> new ArrayList<>());
 			for (Room other : members) {
-				join(other.local);
-				other.join(local);
+				joined(other.local);
+				other.joined(local);
 			}
 			members.add(this);
 		}
@@ -77,31 +81,38 @@ public class Room {
 			List<Room> members = SERVER.get(name);
 			members.remove(this);
 			if (members.isEmpty()) SERVER.remove(name);
-			for (Room other : members) other.emit("participantDisconnected", other.remotes.remove(local.identity), null);
+			for (Room other : members) other.emit("participantDisconnected", local, null);
 			local = null;
-			remotes.clear();
+			subscriptions.clear();
 			emit("disconnected", null, null);
 		}
 	}
 
-	private void join(Participant participant) {
-		Participant remote = new Participant(participant.identity, this, participant);
-		remotes.put(remote.identity, remote);
-		emit("participantConnected", remote, null);
-		for (TrackPublication track : participant.tracks.values()) published(remote, track);
+	private void joined(Participant participant) {
+		emit("participantConnected", participant, null);
+		for (TrackPublication track : participant.tracks.values()) published(track);
 	}
 
-	private void published(Participant remote, TrackPublication track) {
-		TrackPublication copy = new TrackPublication(track.sid, track.source, remote, autoSubscribe);
-		remote.tracks.put(copy.sid, copy);
-		emit("trackPublished", remote, copy);
-		if (autoSubscribe) emit("trackSubscribed", remote, copy);
+	private void published(TrackPublication track) {
+		emit("trackPublished", track.participant, track);
+		if (autoSubscribe) setSubscribed(track, true);
 	}
 
-	private void unpublished(Participant remote, String sid) {
-		TrackPublication track = remote.tracks.remove(sid);
-		if (track.subscribed) emit("trackUnsubscribed", remote, track);
-		emit("trackUnpublished", remote, track);
+	public boolean isSubscribed(TrackPublication track) {
+		synchronized (SERVER) { return track.participant == local || subscriptions.contains(track.sid); }
+	}
+
+	public void setSubscribed(TrackPublication track, boolean subscribed) {
+		synchronized (SERVER) {
+			if (subscribed ? subscriptions.add(track.sid) : subscriptions.remove(track.sid))
+				emit(subscribed ? "trackSubscribed" : "trackUnsubscribed", track.participant, track);
+		}
+	}
+
+	public float getAudioLevel(Participant participant) {
+		for (TrackPublication track : participant.getTrackPublications())
+			if (track.source.equals("microphone") && isSubscribed(track)) return participant.room.captureLevel();
+		return 0;
 	}
 
 	private void emit(String type, Participant participant, TrackPublication publication) {
@@ -109,7 +120,7 @@ public class Room {
 		if (l != null) l.onEvent(type, participant, publication);
 	}
 
-	/** Captures a frame of the microphone's 440 Hz tone, post-processes it and returns its RMS level. */
+	// The RMS level of a post-processed frame of the microphone's 440 Hz tone.
 	private float captureLevel() {
 		float[] frame = new float[480];
 		for (int i = 0; i < frame.length; i++) frame[i] = (float) (0.3 * Math.sin(2 * Math.PI * 440 * i / 48000.0));
@@ -123,14 +134,9 @@ public class Room {
 	public static class Participant {
 		public final String identity;
 		private final Room room;
-		private final Participant origin; // for a remote participant, the publisher's own local participant
 		private final Map<String, TrackPublication> tracks = new LinkedHashMap<>();
 
-		Participant(String identity, Room room, Participant origin) {
-			this.identity = identity;
-			this.room = room;
-			this.origin = origin;
-		}
+		Participant(String identity, Room room) { this.identity = identity; this.room = room; }
 
 		public TrackPublication getTrackPublication(String sid) {
 			synchronized (SERVER) { return tracks.get(sid); }
@@ -140,29 +146,21 @@ public class Room {
 			synchronized (SERVER) { return new ArrayList<>(tracks.values()); }
 		}
 
-		/** The level of this participant's microphone audio as this client sends or receives it. */
-		public float getAudioLevel() {
-			for (TrackPublication track : getTrackPublications())
-				if (track.source.equals("microphone") && track.subscribed) return origin == null ? room.captureLevel() : origin.getAudioLevel();
-			return 0;
-		}
-
 		/** Publishes or unpublishes the local track of a source: "camera", "microphone" or "screen_share". */
 		public void setSourceEnabled(String source, boolean enabled) {
 			synchronized (SERVER) {
 				TrackPublication track = null;
 				for (TrackPublication t : tracks.values()) if (t.source.equals(source)) track = t;
 				if (enabled == (track != null)) return;
-				if (enabled) {
-					track = new TrackPublication("TR_" + ++lastSid, source, this, true);
-					tracks.put(track.sid, track);
-				} else {
-					tracks.remove(track.sid);
-				}
+				if (enabled) tracks.put((track = new TrackPublication("TR_" + ++lastSid, source, this)).sid, track);
+				else tracks.remove(track.sid);
 				for (Room other : SERVER.get(room.name)) {
 					if (other == room) continue;
-					if (enabled) other.published(other.remotes.get(identity), track);
-					else other.unpublished(other.remotes.get(identity), track.sid);
+					if (enabled) other.published(track);
+					else {
+						other.setSubscribed(track, false);
+						other.emit("trackUnpublished", this, track);
+					}
 				}
 			}
 		}
@@ -171,36 +169,15 @@ public class Room {
 	public static class TrackPublication {
 		public final String sid, source;
 		private final Participant participant;
-		private volatile boolean subscribed;
 
-		TrackPublication(String sid, String source, Participant participant, boolean subscribed) {
-			this.sid = sid;
-			this.source = source;
-			this.participant = participant;
-			this.subscribed = subscribed;
-		}
-
-		public boolean isSubscribed() { return subscribed; }
-
-		public void setSubscribed(boolean subscribed) {
-			synchronized (SERVER) {
-				if (this.subscribed == subscribed) return;
-				this.subscribed = subscribed;
-				participant.room.emit(subscribed ? "trackSubscribed" : "trackUnsubscribed", participant, this);
-			}
-		}
+		TrackPublication(String sid, String source, Participant participant) { this.sid = sid; this.source = source; this.participant = participant; }
 	}
 
-	/** The view that shows a video track; the stand-in tracks carry no frames to draw. */
 	public static class VideoRenderer extends View {
 		private volatile TrackPublication track;
 		private final boolean mirror;
 
-		public VideoRenderer(Context context, TrackPublication track, boolean mirror) {
-			super(context);
-			this.track = track;
-			this.mirror = mirror;
-		}
+		public VideoRenderer(Context context, TrackPublication track, boolean mirror) { super(context); this.track = track; this.mirror = mirror; }
 
 		public void release() { track = null; }
 	}
